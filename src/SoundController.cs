@@ -1,5 +1,14 @@
 using UnityEngine;
 
+public enum MusicType
+{
+	BACKGROUND,
+	ITEM,
+	JUMP,
+	TURN,
+	GAMEOVER,
+}
+
 /// <summary>
 /// Keeps one background source and one shared effect source, so a new effect cuts off the one
 /// already playing.

@@ -1,21 +1,5 @@
 using UnityEngine;
 
-public enum kGAViewType
-{
-	GAViewTop = 6,
-	GAViewGame = 3,
-	GAViewResult = 4
-}
-
-public enum kGALabelType
-{
-	GALabelReview = 0,
-	GALabelTwilog = 1,
-	GALabelToLine = 2,
-	GALabelToFeat = 3,
-	GALabelToRand = 4,
-}
-
 /// <summary>
 /// Android bridge: each public call forwards to a static method on the Java controller class with
 /// the current activity; on any other platform calls do nothing.
