@@ -10,15 +10,13 @@ using System.Reflection;
 public static class Player {
 
 	public static void Main() {
+		Console.WriteLine("--- boot");
 		Boot();
-		Console.WriteLine("--- boot\n" + Engine.Listing());
+		Console.WriteLine(Engine.Listing());
 		string line;
 		while ((line = Console.ReadLine()) != null) {
-			if (Run(line)) {
-				Console.WriteLine("--- " + line + "\n" + Engine.Listing());
-			} else {
-				Console.WriteLine("--- cannot read: " + line);
-			}
+			Console.WriteLine("--- " + line);
+			Console.WriteLine(Run(line) ? Engine.Listing() : "cannot read this line");
 		}
 	}
 
