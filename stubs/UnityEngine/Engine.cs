@@ -235,8 +235,6 @@ namespace UnityEngine
 	{
 		Portrait,
 		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
 	}
 
 	public static class Application
@@ -311,15 +309,12 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
 		Ended,
-		Canceled,
 	}
 
 	public enum KeyCode
 	{
 		Escape,
-		Space,
 	}
 
 	// Kept in memory for the run.
@@ -407,8 +402,7 @@ namespace UnityEngine
 
 	public enum AndroidActivityIndicatorStyle
 	{
-		DontShow = -1,
-		Large = 0,
+		Large,
 	}
 
 	public class WaitForSeconds

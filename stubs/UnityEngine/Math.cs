@@ -24,22 +24,6 @@ namespace UnityEngine
 		public static implicit operator Vector2(Vector3 v) {
 			return new Vector2(v.x, v.y);
 		}
-
-		public static bool operator ==(Vector2 a, Vector2 b) {
-			return (Vector3)a == (Vector3)b;
-		}
-
-		public static bool operator !=(Vector2 a, Vector2 b) {
-			return !(a == b);
-		}
-
-		public override bool Equals(object other) {
-			return other is Vector2 && this == (Vector2)other;
-		}
-
-		public override int GetHashCode() {
-			return x.GetHashCode() ^ y.GetHashCode() << 2;
-		}
 	}
 
 	public struct Vector3
@@ -104,10 +88,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() {
 			return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
-		}
-
-		public override string ToString() {
-			return string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
 		}
 	}
 

@@ -59,9 +59,6 @@ namespace UnityEngine
 	public enum FontStyle
 	{
 		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic,
 	}
 
 	public class Font : Object
@@ -211,7 +208,6 @@ namespace UnityEngine
 	public enum QueueMode
 	{
 		CompleteOthers,
-		PlayNow,
 	}
 
 	// Holds the clips added to it; each play prints the object's and the clip's names.
