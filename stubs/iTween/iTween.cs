@@ -37,18 +37,13 @@ public class iTween : MonoBehaviour
 
 	// One smooth curve through every node, measured along its length.
 	public static float PathLength(Vector3[] path) {
-		List<Vector3> points = Curve(path);
-		float length = 0;
-		for (int i = 1; i < points.Count; i++) {
-			length += Vector3.Distance(points[i - 1], points[i]);
-		}
-		return length;
+		return Length(Curve(path));
 	}
 
 	// The point at that share of PathLength along the curve.
 	public static Vector3 PointOnPath(Vector3[] path, float percent) {
 		List<Vector3> points = Curve(path);
-		float left = Mathf.Clamp01(percent) * PathLength(path);
+		float left = Mathf.Clamp01(percent) * Length(points);
 		for (int i = 1; i < points.Count; i++) {
 			float step = Vector3.Distance(points[i - 1], points[i]);
 			if (left <= step && step > 0) {
@@ -57,6 +52,14 @@ public class iTween : MonoBehaviour
 			left -= step;
 		}
 		return points[points.Count - 1];
+	}
+
+	static float Length(List<Vector3> points) {
+		float length = 0;
+		for (int i = 1; i < points.Count; i++) {
+			length += Vector3.Distance(points[i - 1], points[i]);
+		}
+		return length;
 	}
 
 	// Catmull-Rom through the nodes, with the ends mirrored so the curve starts and ends on them.
