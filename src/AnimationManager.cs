@@ -25,10 +25,10 @@ public class AnimationManager : MonoBehaviour {
 		switch (iType){
 			case GameAnimation.Jump:
 			m_animation[1].Stop();
-			m_animation[1].Play( m_Ani_car[0].name);
-			// CompleteOthers starts the second sled clip only after the first one ends, so the
-			// jump plays as take-off then landing.
-			m_animation[1].PlayQueued( m_Ani_car[1].name, QueueMode.CompleteOthers );
+			m_animation[1].Play( m_Ani_car[1].name);
+			// CompleteOthers starts the looping running clip again only after the jump clip ends;
+			// queued behind the running clip, the jump would never play.
+			m_animation[1].PlayQueued( m_Ani_car[0].name, QueueMode.CompleteOthers );
 			break;
 
 			case GameAnimation.GameOver:

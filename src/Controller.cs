@@ -294,11 +294,11 @@ public class Controller : MonoBehaviour {
 					// Despite the names, this is the slope converted with the degree factor, not
 					// an angle in degrees. A slope above about 1.05 counts as too steep and the
 					// swipe is ignored. A purely vertical swipe divides by zero and gives
-					// infinity, which is also ignored.
+					// infinity, and a tap gives 0/0, NaN; both are also ignored.
 					float tan = (m_posE.y - m_posB.y)/(m_posE.x - m_posB.x);
 					float angle= Mathf.Rad2Deg * tan;
 					
-					if(Mathf.Abs(angle) > 60){
+					if(Mathf.Abs(angle) > 60 || float.IsNaN(angle)){
 						return; 
 					}
 
@@ -416,9 +416,8 @@ public class Controller : MonoBehaviour {
 			createJumpPath();
 		}
 
-		// The window after the turn area is only 0.03 of the path wide. A fast frame can step past
-		// it, and then that turn is never checked.
-		if(mCurAreaTouch != null && pathPosition > mCurAreaTouch._endPercent && pathPosition < mCurAreaTouch._endPercent + 0.03f){
+		// Checked on the first frame past the turn area, however far that frame stepped.
+		if(mCurAreaTouch != null && pathPosition > mCurAreaTouch._endPercent){
 			//check game over condition
 			if(mRouterChoosen != mCurAreaTouch.correctDirection && ! immortal){
 				//game Over;
@@ -472,7 +471,8 @@ public class Controller : MonoBehaviour {
 
 	void FindFloorAndRotation(){
 		if(controlPathVec == null) return;
-		float currentPercent = pathPosition%1; 
+		// At exactly 1 the rider stays at the end until the swap; 1%1 would give the start.
+		float currentPercent = pathPosition < 1f ? pathPosition%1 : 1f; 
 		Vector3 coordinateOnPath = iTween.PointOnPath( controlPathVec, currentPercent );
 		
 		// Only aims the rider where a look-ahead point exists inside the path, so the facing is

@@ -114,7 +114,8 @@ public class PlaformController : MonoBehaviour {
     public void createDiamond() {
 		iTweenPath mPath = transform.FindChild("WayPoint").GetComponent<iTweenPath>();
         float _beginPercent = 0;
-        GameObject starHolder = GameObject.Find("Star Holder");
+        Transform holder = transform.FindChild("Star Holder");
+        GameObject starHolder = holder == null ? null : holder.gameObject;
         for (int i = 0; i < mPath.AreaReceiveTouch.Count; i++) {
             // Range(0, 100) never returns 100, so this is always 1 or 2 items per gap.
             int mSize = UnityEngine.Random.Range(0, 100) % 2 + 1;

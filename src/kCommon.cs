@@ -118,7 +118,9 @@ class kCommon {
 	public static Color convertColor(string data) {
 		string[] strs = data.Split (new char[] {','});
 		
-		Color color = new Color(float.Parse(strs[0]), float.Parse(strs[1]), float.Parse(strs[2]), float.Parse(strs[3]));
+		// Layout data writes a decimal point whatever the device's locale.
+		System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+		Color color = new Color(float.Parse(strs[0], invariant), float.Parse(strs[1], invariant), float.Parse(strs[2], invariant), float.Parse(strs[3], invariant));
 		return color;
 	}
 	

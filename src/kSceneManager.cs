@@ -130,7 +130,7 @@ public class kSceneManager : MonoBehaviour {
 			Screen.orientation == ScreenOrientation.PortraitUpsideDown) {
 			_heightScreen =  Screen.height;
 		} else {
-			_heightScreen =  Screen.width;
+			_heightScreen =  Screen.height;
 		}
 
 		_isSoundOn = false;

@@ -10,7 +10,6 @@ public class kSelectionImageControl : kImageControl {
 	}
 
 	public kSelectionImageControl (string data, float scale, Vector2 offset){
-		if (_hidden) return;
 		string[] strs = data.Split (new char[]{';'});
 		// Layout data is "path,path,...;frame"; the path order is the index order used by
 		// setIndex.
@@ -25,6 +24,7 @@ public class kSelectionImageControl : kImageControl {
 	}
 
 	public override void render (){
+		if (_hidden) return;
 		if (_curTexture != null) {
 			GUI.DrawTexture(_frame, _curTexture);
 		}

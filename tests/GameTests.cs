@@ -105,9 +105,12 @@ public class GameTests
 	[Fact]
 	public void JumpWaitsForTheLanding() {
 		Screen(Play, "wait 7", "key space", "key space");
-		Assert.Equal(1, Count(output.ToString(), "animation 1_Sled_Slide queues sled_jump"));
+		Assert.Equal(1, Count(output.ToString(), "animation 1_Sled_Slide plays sled_jump"));
 		Screen("wait 0.6", "key space");
-		Assert.Equal(2, Count(output.ToString(), "animation 1_Sled_Slide queues sled_jump"));
+		Assert.Equal(2, Count(output.ToString(), "animation 1_Sled_Slide plays sled_jump"));
+		// A tap on the jump button jumps and leaves the turn chosen before it.
+		Assert.DoesNotContain("result_bg", Screen("wait 0.6", Right, "tap 360 1070", "wait 3"));
+		Assert.Equal(3, Count(output.ToString(), "animation 1_Sled_Slide plays sled_jump"));
 	}
 
 	[Fact]
@@ -121,7 +124,14 @@ public class GameTests
 	public void PastTheFirstPlaformTheRunGoesOnAlongANewOne() {
 		Screen(Play, "wait 7");
 		UnityEngine.Object first = UnityEngine.Object.FindObjectOfType(typeof(PlaformController));
-		string screen = Screen(Right, "wait 3", Left, "wait 3.5", Right, "wait 3.5", Left, "wait 4.5", Right, "wait 6.5");
+		Transform rider = ((Controller)UnityEngine.Object.FindObjectOfType(typeof(Controller))).PlayerHolder;
+		Screen(Right, "wait 3", Left, "wait 3.5", Right, "wait 3.5", Left);
+		// The rider goes on from the old plaform's end, never back to its start at the origin.
+		for (int i = 0; i < 180; i++) {
+			Engine.Frame();
+			Assert.NotEqual(Vector3.zero, rider.position);
+		}
+		string screen = Screen(Right, "wait 5");
 		UnityEngine.Object[] plaforms = UnityEngine.Object.FindObjectsOfType(typeof(PlaformController));
 		Assert.True(first == null);
 		Assert.Single(plaforms);
@@ -259,6 +269,7 @@ public class GameTests
 		for (int i = 0; i < 4; i++) {
 			second.createDiamond();
 		}
+		Assert.NotNull(first.transform.FindChild("Star Holder"));
 		int[] gaps = new int[areas.Count];
 		foreach (rotate gem in UnityEngine.Object.FindObjectsOfType(typeof(rotate)).Except(before)) {
 			int gap = areas.FindIndex(a => gem.mPosPerccentage <= a._beginPercent + 1e-6f);
