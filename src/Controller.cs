@@ -351,8 +351,9 @@ public class Controller : MonoBehaviour {
 		return mGameState == GameState.GameOver;
 	}
 	public float getCurrentPercentage(){
-		// The fractional part gives 0..1 progress along the current segment.
-		return pathPosition%1; 
+		// The fractional part gives 0..1 progress along the current segment; exactly 1 stays the
+		// end until the swap, where 1%1 would give the start.
+		return pathPosition < 1f ? pathPosition%1 : 1f; 
 	}
 	public float getSpeed(){
 		float maxSpeed = mCurPlaform.GetComponent<PlaformController>().getMaxSpeed();
@@ -471,8 +472,7 @@ public class Controller : MonoBehaviour {
 
 	void FindFloorAndRotation(){
 		if(controlPathVec == null) return;
-		// At exactly 1 the rider stays at the end until the swap; 1%1 would give the start.
-		float currentPercent = pathPosition < 1f ? pathPosition%1 : 1f; 
+		float currentPercent = getCurrentPercentage(); 
 		Vector3 coordinateOnPath = iTween.PointOnPath( controlPathVec, currentPercent );
 		
 		// Only aims the rider where a look-ahead point exists inside the path, so the facing is

@@ -123,15 +123,9 @@ public class kSceneManager : MonoBehaviour {
 	
 	// Use this for initialization
 	public void Start () {
-		_heightScreen = Screen.height;
 		// Screen height is used to flip y, because input has its origin at the bottom while GUI
-		// drawing has it at the top.
-		if (Screen.orientation == ScreenOrientation.Portrait ||
-			Screen.orientation == ScreenOrientation.PortraitUpsideDown) {
-			_heightScreen =  Screen.height;
-		} else {
-			_heightScreen =  Screen.height;
-		}
+		// drawing has it at the top; Screen.height already follows the orientation.
+		_heightScreen = Screen.height;
 
 		_isSoundOn = false;
 		_lastSceneType = _currSceneType = kSceneType.TopScene;

@@ -225,16 +225,6 @@ namespace UnityEngine
 		public static int height {
 			get { return 1280; }
 		}
-
-		public static ScreenOrientation orientation {
-			get { return ScreenOrientation.Portrait; }
-		}
-	}
-
-	public enum ScreenOrientation
-	{
-		Portrait,
-		PortraitUpsideDown,
 	}
 
 	public static class Application
