@@ -496,7 +496,7 @@ public class Controller : MonoBehaviour {
 	}
 	
 	void MoveCharacter(){
-		PlayerHolder.position = new Vector3(floorPosition.x,floorPosition.y,floorPosition.z);
+		PlayerHolder.position = floorPosition;
 
 		// Swaps to the segment made at 0.9; if generation never ran, mNextPlaform is null and the
 		// calls below fail.

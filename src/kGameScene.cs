@@ -140,7 +140,7 @@ class kGameScene : kScene {
 
 	public void setGems(int gem){
 		kLabelControl ctrl = (kLabelControl)_controls [3];
-		ctrl.text = "" + gem.ToString ();
+		ctrl.text = gem.ToString ();
 	}
 
 	public void showManual(){

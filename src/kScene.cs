@@ -196,7 +196,7 @@ public class kScene : kProtocol {
 			
 			// The handler must be public and take a single control argument; if no method has that
 			// name, the tap does nothing.
-			MethodInfo method = GetType().GetMethod(((kButtonControl)ctrl).methodName);
+			MethodInfo method = GetType().GetMethod(ctrlButton.methodName);
 			
 			if (method != null) {
 				object[] parameter = new object[1];
@@ -207,8 +207,8 @@ public class kScene : kProtocol {
 		} else if (ctrl is kSwitchButtonControl) {
 			kSwitchButtonControl ctrlButton = (kSwitchButtonControl)ctrl;
 			ctrlButton.state = kControlState.Normal;
-			Debug.Log ("DDDD " + ((kSwitchButtonControl)ctrl).methodName);
-			MethodInfo method = GetType ().GetMethod(((kSwitchButtonControl)ctrl).methodName);
+			Debug.Log ("DDDD " + ctrlButton.methodName);
+			MethodInfo method = GetType ().GetMethod(ctrlButton.methodName);
 			
 			if (method != null){
 				object[] parameter = new object[1];

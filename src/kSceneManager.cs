@@ -155,7 +155,7 @@ public class kSceneManager : MonoBehaviour {
 				}
 			}
 		} else {
-			Vector2 point = (Vector2)Input.mousePosition;
+			Vector2 point = Input.mousePosition;
 			point.y = _heightScreen - point.y;
 			
 			if (Input.GetMouseButtonDown(0)) {//Begin
@@ -267,11 +267,7 @@ public class kSceneManager : MonoBehaviour {
 	#region PrivateMethod
 	
 	private string xmlFilename(kSceneType sceneType) {
-		string filename = null;
-		
-		filename = "Basecode/Datas/" + sceneType.ToString();
-		
-		return filename;
+		return "Basecode/Datas/" + sceneType.ToString();
 	}
 	
 	
