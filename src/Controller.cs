@@ -395,7 +395,7 @@ public class Controller : MonoBehaviour {
 		}
 		// The guide only shows for the first three turn areas of a platform and then shuts off for
 		// good.
-		if(_guideShowing  && mCurPlaform.transform.FindChild("WayPoint").GetComponent<iTweenPath>().getCurrentAreaIndex() < 3){
+		if(_guideShowing  && mCurPlaform.transform.FindChild("WayPoint").GetComponent<iTweenPath>().getCurrentAreaIndex() < mShowGuideTime){
 			Debug.Log("pathPosi " + pathPosition);
 			if(pathPosition < 0.05f){
 				mGuideLabel1.guiTexture.texture = mGuideImg[2];
