@@ -291,14 +291,14 @@ public class Controller : MonoBehaviour {
 					Debug.Log("Touch Distance: " + Vector3.Distance(m_posB, m_posE));
 					m_isTouchMove =false;
 					
-					// Despite the names, this is the slope converted with the degree factor, not
-					// an angle in degrees. A slope above about 1.05 counts as too steep and the
-					// swipe is ignored. A purely vertical swipe divides by zero and gives
-					// infinity, and a tap gives 0/0, NaN; both are also ignored.
+					// The slope is only scaled by the degree factor, not turned into an angle in
+					// degrees. A slope above about 1.05 counts as too steep and the swipe is
+					// ignored. A purely vertical swipe divides by zero and gives infinity, and a
+					// tap gives 0/0, NaN; both are also ignored.
 					float tan = (m_posE.y - m_posB.y)/(m_posE.x - m_posB.x);
-					float angle= Mathf.Rad2Deg * tan;
+					float scaledSlope= Mathf.Rad2Deg * tan;
 					
-					if(Mathf.Abs(angle) > 60 || float.IsNaN(angle)){
+					if(Mathf.Abs(scaledSlope) > 60 || float.IsNaN(scaledSlope)){
 						return; 
 					}
 
@@ -323,13 +323,13 @@ public class Controller : MonoBehaviour {
 				m_posE = new Vector2(Input.mousePosition.x,Input.mousePosition.y);
 				
 				float tan = (m_posE.y - m_posB.y)/(m_posE.x - m_posB.x);
-				float angle= Mathf.Rad2Deg * tan;
+				float scaledSlope= Mathf.Rad2Deg * tan;
 				// A release at the press point counts as a tap and jumps, so mouse taps never
 				// reach the slope test.
 				if(m_posE == m_posB){
 					createJumpPath();
 				}else{
-					if(Mathf.Abs(angle) > 60){
+					if(Mathf.Abs(scaledSlope) > 60){
 						return; 
 					}
 					

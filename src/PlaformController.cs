@@ -59,7 +59,7 @@ public class PlaformController : MonoBehaviour {
     /// Runs once per instance; later calls return early, so a second call with a different layout
     /// argument leaves the first zones in place.
     /// </summary>
-    public void initAreaTouch(int plaform1) {
+    public void initAreaTouch(int level) {
         if (loaded) {
             return;
         }
@@ -68,7 +68,7 @@ public class PlaformController : MonoBehaviour {
         mPath.AreaReceiveTouch = new List<AreaTouch>();
 		// Zero selects the four-zone layout; any other value selects the six-zone layout. Zones
 		// are listed in rising order along the path, which createDiamond relies on.
-		if (plaform1 == 0) {
+		if (level == 0) {
 			mPath.addTouchArea (new AreaTouch (21f, 26f, iTweenPath.RouterDirection.Right, 0));
 			mPath.addTouchArea (new AreaTouch (51.2f, 56.78f, iTweenPath.RouterDirection.Left, 0));
 			mPath.addTouchArea (new AreaTouch (81.79f, 87.1f, iTweenPath.RouterDirection.Right, 0));
